@@ -9,7 +9,6 @@ using Umbraco.Cms.Core.Strings;
 using uSync.BackOffice.Configuration;
 using uSync.BackOffice.Services;
 using uSync.BackOffice.SyncHandlers;
-using uSync.BackOffice.SyncHandlers.Handlers;
 using uSync.Core;
 
 namespace uSync.Files.Handlers;

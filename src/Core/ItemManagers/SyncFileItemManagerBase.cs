@@ -121,8 +121,8 @@ public abstract class SyncFileItemManagerBase : SyncItemManagerIndexBase<string>
 
     protected override SyncLocalItem GetLocalEntity(string id)
     {
-        // A name is tried first, so an id is treated as a file before it is checked as a folder.
-        var filename = FileSystem.GetFileName(id);
+        // An existing file is tried first, then a folder; an id that names neither gives null.
+        var filename = GetItemFile(id) is null ? null : FileSystem.GetFileName(id);
         if (filename is not null)
         {
             return new SyncLocalItem()
