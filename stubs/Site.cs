@@ -40,7 +40,7 @@ public static class Site
         var loggerFactory = NullLoggerFactory.Instance;
         var hosting = new SiteHostingEnvironment(site);
         var typeLoader = new TypeLoader(
-            new TypeFinder(loggerFactory.CreateLogger<TypeFinder>(), new DefaultUmbracoAssemblyProvider(typeof(Site).Assembly, loggerFactory)),
+            new TypeFinder(loggerFactory.CreateLogger<TypeFinder>(), new DefaultUmbracoAssemblyProvider(typeof(Site).Assembly, loggerFactory), [], null),
             loggerFactory.CreateLogger<TypeLoader>(),
             plugins.Prepend(typeof(uSyncBackOfficeComposer).Assembly));
 
