@@ -8,7 +8,7 @@ using uSync.Core.Sync;
 using uSync.Files;
 
 var switches = args.Where(x => x.StartsWith("--")).ToArray();
-var words = args.Except(switches).ToArray();
+var words = args.Where(x => !x.StartsWith("--")).ToArray();
 if (words.Length < 3 || !new[] { "export", "import", "report", "items" }.Contains(words[0]))
 {
     Console.Error.WriteLine("usage: export|import|report <site> <sync-folder> [switches]  or  items <site> <entity-type> [<id>]");

@@ -55,7 +55,9 @@ public interface ISyncItemManager
 
 public abstract class SyncItemManagerIndexBase<TIndex> : ISyncItemManager
 {
-    public string EntityType => GetType().GetCustomAttribute<SyncItemManagerAttribute>().EntityType;
+    protected SyncItemManagerIndexBase() => EntityType = GetType().GetCustomAttribute<SyncItemManagerAttribute>().EntityType;
+
+    public string EntityType { get; }
 
     public abstract SyncEntityInfo GetSyncInfo(string entityType);
     public abstract SyncTreeType GetTreeType(SyncTreeItem treeItem);
