@@ -85,10 +85,10 @@ public abstract class SyncHandlerBase<TObject, TService> : ISyncHandler
     public List<uSyncAction> Export(string root)
         => GetChildItems(-1).OfType<TObject>().Select(item =>
         {
-            var node = serializer.Serialize(item, _options).Item;
-            var alias = node.GetAlias();
-            _syncFileService.SaveXElement(node, Path.Combine(root, Folder, Path.GetDirectoryName(alias), GetItemName(item) + ".config"));
-            return new uSyncAction(ChangeType.Export, alias);
+            var attempt = serializer.Serialize(item, _options);
+            var alias = attempt.Item.GetAlias();
+            _syncFileService.SaveXElement(attempt.Item, Path.Combine(root, Folder, Path.GetDirectoryName(alias), GetItemName(item) + ".config"));
+            return new uSyncAction(attempt.Change, alias);
         }).ToList();
 
     public List<uSyncAction> Import(string root)

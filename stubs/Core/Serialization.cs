@@ -31,7 +31,6 @@ public interface ISyncSerializer<TObject>
 {
     string Name { get; }
     string ItemType { get; }
-    bool IsValid(XElement node);
     TObject FindItem(string alias);
     SyncAttempt<XElement> Serialize(TObject item, SyncSerializerOptions options);
     SyncAttempt<TObject> Deserialize(XElement node, SyncSerializerOptions options);
