@@ -2,6 +2,7 @@ using System.Data;
 
 using Microsoft.Extensions.Logging;
 
+using Umbraco.Cms.Core;
 using Umbraco.Cms.Core.Cache;
 using Umbraco.Cms.Core.Models;
 using Umbraco.Cms.Core.Models.Entities;
@@ -57,7 +58,7 @@ public class PartialViewMacroHandler : FileHandlerBase<IPartialView>, ISyncHandl
     /// Only the root (-1) returns items; every other parent gives an empty list.
     /// </summary>
     protected override IEnumerable<IEntity> GetChildItems(int parent)
-        => parent == -1
+        => parent == Constants.System.Root
         ? GetPartialMacroViews().Cast<IEntity>()
         : Enumerable.Empty<IEntity>();
 

@@ -1,5 +1,6 @@
 using Microsoft.Extensions.Logging;
 
+using Umbraco.Cms.Core;
 using Umbraco.Cms.Core.Cache;
 using Umbraco.Cms.Core.Models;
 using Umbraco.Cms.Core.Models.Entities;
@@ -43,7 +44,7 @@ public class ScriptHandler : FileHandlerBase<IScript>, ISyncHandler
     /// Files are listed flat from the root; any parent other than -1 has no children.
     /// </summary>
     protected override IEnumerable<IEntity> GetChildItems(int parent)
-        => parent == -1
+        => parent == Constants.System.Root
         ? FileService.GetScripts().Cast<IEntity>()
         : Enumerable.Empty<IEntity>();
 }

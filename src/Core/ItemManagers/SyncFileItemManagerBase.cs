@@ -27,7 +27,7 @@ public abstract class SyncFileItemManagerBase : SyncItemManagerIndexBase<string>
     {
         // "-1" marks the root; it maps to an empty path so path-based lookups start at the top
         // folder.
-        if (treeItem.Id == "-1")
+        if (treeItem.Id == Constants.System.RootString)
             return new SyncLocalItem
             {
                 EntityType = EntityType,
