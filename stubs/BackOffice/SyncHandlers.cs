@@ -5,6 +5,7 @@ using System.Xml.Linq;
 
 using Microsoft.Extensions.Logging;
 
+using Umbraco.Cms.Core;
 using Umbraco.Cms.Core.Cache;
 using Umbraco.Cms.Core.Models.Entities;
 using Umbraco.Cms.Core.Services;
@@ -83,7 +84,7 @@ public abstract class SyncHandlerBase<TObject, TService> : ISyncHandler
     /// in different folders stay apart.
     /// </summary>
     public List<uSyncAction> Export(string root)
-        => GetChildItems(-1).OfType<TObject>().Select(item =>
+        => GetChildItems(Constants.System.Root).OfType<TObject>().Select(item =>
         {
             var attempt = serializer.Serialize(item, _options);
             var alias = attempt.Item.GetAlias();
